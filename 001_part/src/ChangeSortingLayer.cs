@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ChangeSortingLayer : MonoBehaviour {
+
+	public int layer;
+
+	void Start () {
+		renderer.sortingOrder = layer;
+	}
+}

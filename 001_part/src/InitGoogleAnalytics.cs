@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class InitGoogleAnalytics : MonoBehaviour {
+	void Awake () {
+		AndroidGoogleAnalytics.instance.StartTracking ();
+	}
+}
