@@ -77,6 +77,7 @@ public class AnimatedGifDrawer
                 {
                     // Application Extentions. Because they are useless they are ignored completely, but since they contain the information neccesary to determine looping, they are read, if only to be thrown away
                     string applicationName = string.Empty;
+                    nextToRead++;                                           // Consume the block size (11) before the name
                     for (int i = 0; i < 11; i++) applicationName += (char)bytes[nextToRead++];
                     if (applicationName.Contains("NETSCAPE"))                // Look for looping information.
                     {
@@ -169,7 +170,7 @@ public class AnimatedGifDrawer
         while (nextToRead < bytes.Length && bytes[nextToRead] != '\0') nextToRead += 1 + bytes[nextToRead];
         if (nextToRead >= bytes.Length)
         {
-            return Int32.MaxValue;              // Return NULL. Let the calling class check for fail.
+            return System.Int32.MaxValue;              // Return NULL. Let the calling class check for fail.
         }
         nextToRead++;
         return nextToRead;
