@@ -56,6 +56,11 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		public AnimationClip clip;
+		/// <summary>
+		/// Plays the default clip when its object first runs; off unless the scene sets it.
+		/// </summary>
+		public bool playAutomatically;
+		bool autoPlayed;
 		Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
 		AnimationClip playing;
 		float playTime;
@@ -86,6 +91,11 @@ namespace UnityEngine
 		/// </summary>
 		internal void Advance(float deltaTime)
 		{
+			if (playAutomatically && !autoPlayed)
+			{
+				autoPlayed = true;
+				Play();
+			}
 			if (playing == null || !enabled) return;
 			AnimationClip current = playing;
 			float from = playTime;

@@ -27,6 +27,7 @@ namespace UnityEngine
 		static Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
 		static List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
 		static string levelToLoad;
+		static Dictionary<FieldInfo, object> firstValues = new Dictionary<FieldInfo, object>();
 
 		public static int frame { get; private set; }
 		public static bool quitting { get; private set; }
@@ -58,7 +59,8 @@ namespace UnityEngine
 
 		/// <summary>
 		/// A new start of the program: every object goes, the scripts' static fields get their
-		/// first values back, PlayerPrefs are read again from their file.
+		/// first values back (an object such as a list comes back new and empty), PlayerPrefs are
+		/// read again from their file.
 		/// </summary>
 		public static void Reset(params Assembly[] scripts)
 		{
@@ -79,9 +81,11 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!field.IsLiteral && !field.IsInitOnly) field.SetValue(null, null);
+					if (field.IsLiteral || field.IsInitOnly) continue;
+					if (!firstValues.TryGetValue(field, out object first)) firstValues[field] = first = field.GetValue(null);
+					bool plain = first == null || first is string || first.GetType().IsValueType;
+					field.SetValue(null, plain ? first : Activator.CreateInstance(first.GetType(), true));
 				}
-				if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
 			}
 		}
 
