@@ -53,6 +53,10 @@ public class AnimatedGifDrawer
             nextToRead += 2;
             gColTable = ReadColorTable(bytes, ref nextToRead, sizeOfCT);
         }
+        else
+        {
+            nextToRead = 13;                                         // Blocks start after the 13-byte header
+        }
 
         bool ended = false;
         while (!ended)
@@ -286,9 +290,9 @@ public class AnimatedGifDrawer
                             tex = GenerateTexture(colorTable, gif.canvasSize, list, left, top, width, height, isInterlaced);
                         }
                     }
-                    else if (gif != null && gif.frames.Count > 0)   // Generate texture that is overlaid on the previous texture
+                    else if (gif != null && gif.frames.Count > 0)   // Generate texture that is overlaid on the frame restored to
                     {
-                        tex = GenerateTexture(colorTable, gif.canvasSize, list, left, top, width, height, gc, gif.frames[gif.frames.Count - 1].tex, isInterlaced);
+                        tex = GenerateTexture(colorTable, gif.canvasSize, list, left, top, width, height, gc, gif.frames[n].tex, isInterlaced);
                     }
                     else
                     {
