@@ -15,14 +15,15 @@ public class Host
 {
 	public const float Step = 1f / 30f;
 
-	public Host(int seed)
+	public Host(int seed, string scene = "menu")
 	{
 		Engine.Reset(typeof(Game).Assembly);
 		UnityEngine.Random.InitState(seed);
 		Screen.width = 480;
 		Screen.height = 800;
+		Engine.AddScene("menu", Scenes.Menu);
 		Engine.AddScene("game", Scenes.Game);
-		Engine.LoadScene("game");
+		Engine.LoadScene(scene);
 		Engine.Frame(Step);
 	}
 

@@ -69,12 +69,59 @@ public static class Scenes
 		cam.AddComponent<RayCaster>();
 		cam.AddComponent<Raycaster2D>();
 		cam.AddComponent<TakeScreenshot>();
-		Make("SoundPlayer", 0, 0).AddComponent<AudioSource>();
-		GameObject.Find("SoundPlayer").AddComponent<SoundPlayer>();
+		GameObject sound = Make("SoundPlayer", 0, 0);
+		sound.AddComponent<AudioSource>();
+		sound.AddComponent<SoundPlayer>();
 		GameObject music = Make("Music", 0, 0);
 		music.AddComponent<AudioSource>().clip = Sound("music");
 		music.AddComponent<MusicAndSoundConfig>();
 		return cam;
+	}
+
+	/// <summary>
+	/// The menu: play, options (music and sound), exit, more games, and the rate-us prompt.
+	/// </summary>
+	public static void Menu()
+	{
+		Common();
+		Animator fade = Make("Fade", 0, 0).AddComponent<Animator>();
+		Make("InitGoogleAnalytics", 0, 0).AddComponent<InitGoogleAnalytics>();
+		GameObject logo = Make("Logo", 0, 3f);
+		logo.AddComponent<SpriteRenderer>().sprite = new Sprite { name = "colour balls" };
+		logo.AddComponent<ChangeSortingLayer>().layer = 3;
+
+		GameObject main = Make("MainPanel", 0, 0);
+		GameObject options = Hidden(Make("OptionsPanel", 0, 0));
+		GameObject exit = Hidden(Make("PopUpExit", 0, 0));
+		ChangeScene("ButtonPlay", 0, 1f, main.transform, "game", fade);
+		Button<ButtonPopUp>("ButtonOptions", 0, 0, main.transform).popUp = options;
+		ButtonPopUp butExit = Button<ButtonPopUp>("ButtonExit", 0, -1f, main.transform);
+		butExit.popUp = exit;
+		butExit.butExit = true;
+		Button<ButtonMoreGames>("ButtonMoreGames", -2f, -4f, main.transform).gameObject.AddComponent<PositionOnScreen>().offset = new Vector3(0.15f, 0.1f, 0);
+		foreach (bool isMusic in new[] { true, false })
+		{
+			ButtonConfig config = Button<ButtonConfig>(isMusic ? "ButtonMusic" : "ButtonSound", 0, isMusic ? 1f : 0f, options.transform);
+			config.isMusic = isMusic;
+			config.spriteRenderer = config.GetComponent<SpriteRenderer>();
+			config.offTexture = new Sprite { name = (isMusic ? "ButtonMusic" : "ButtonSound") + " off" };
+			config.clip = Sound("click");
+		}
+		Button<ButtonPopUp>("ButtonBack", 0, -1f, options.transform).popUp = main;
+		Text("ExitText", 0, -1.6f, "QUIT?", exit.transform);
+		ChangeScene("ButtonQuit", -1f, -2.2f, exit.transform, "exitgame", fade);
+		Button<ButtonPopUp>("ButtonNo", 1f, -2.2f, exit.transform).popUp = main;
+
+		GameObject rate = Hidden(Make("PopUpRate", 0, 0));
+		Text("RateText", 0, -2.4f, "RATE US?", rate.transform);
+		string[] names = { "ButtonRateNow", "ButtonNever", "ButtonLater" };
+		for (int i = 0; i < names.Length; i++)
+		{
+			ButtonRate button = Button<ButtonRate>(names[i], -1.5f + i * 1.5f, -3f, rate.transform);
+			button.url = i == 0 ? "https://play.google.com/store/apps/details?id=com.example.colourballs" : string.Empty;
+			button.never = i == 1;
+		}
+		Make("RateUs", 0, 0).AddComponent<RateUsPopUp>().popUp = rate;
 	}
 
 	public static void Game()

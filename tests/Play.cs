@@ -10,11 +10,32 @@ static class Play
 {
 	static readonly string prefs = Path.Combine(Path.GetTempPath(), "tests-playerprefs-" + Environment.ProcessId + ".json");
 
-	public static Host Start(bool keepPrefs = false)
+	public static Host Start(bool keepPrefs = false, string scene = "game")
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
 		if (!keepPrefs) File.Delete(prefs);
-		return new Host(1);
+		return new Host(1, scene);
+	}
+
+	public static Host Menu(bool keepPrefs = false) { return Start(keepPrefs, "menu"); }
+
+	/// <summary>
+	/// What the action wrote on the console.
+	/// </summary>
+	public static string Console(Action action)
+	{
+		TextWriter old = System.Console.Out;
+		StringWriter output = new StringWriter();
+		System.Console.SetOut(output);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			System.Console.SetOut(old);
+		}
+		return output.ToString();
 	}
 
 	public static T Find<T>(string name) where T : class { return GameObject.Find(name).GetComponent<T>(); }
