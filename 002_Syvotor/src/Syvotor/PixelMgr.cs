@@ -67,7 +67,7 @@ namespace Syvotor
 				PlayerPrefs.DeleteKey(PIXEL_URL_PREFS_KEY + i);
 			}
 
-			if (numPixels > 0)
+			if (pixelsToSend.Count > 0)
 			{
 				enabled = true;
 			}
