@@ -45,6 +45,7 @@ public class Game : MonoBehaviour {
 		instance.ballsManager.enabled = false;
 		instance.timeGame.enabled = false;
 		instance.pause.SetActive(false);
+		instance.banner.LoadAd();
 		if (lost) {
 			Score.FinalScore(false);
 			instance.popUpLost.SetActive(true);
