@@ -1,8 +1,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using System.Net;
-using System.Net.Http;
 using UnityEngine;
 
 /// <summary>
@@ -29,8 +27,10 @@ public class Host
 
 	static void Main(string[] args)
 	{
-		// Every address the SDK names is reached through the stand-in's proxy on this machine.
-		if (Environment.GetEnvironmentVariable("http_proxy") == null) HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:8089");
+		// The ad network's stand-in on this machine; every address the SDK names reaches it as the proxy.
+		int port = int.Parse(Environment.GetEnvironmentVariable("ADNETWORK_PORT") ?? "8089");
+		AdNetworkServer.Start(port);
+		if (Environment.GetEnvironmentVariable("http_proxy") == null) Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
 		Host host = new Host(args.Length > 0 ? int.Parse(args[0]) : Environment.TickCount);
 		Console.WriteLine("Commands: tap NAME, click X Y, key NAME, wait SECONDS, show, quit");
 		string line;

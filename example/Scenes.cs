@@ -122,6 +122,13 @@ public static class Scenes
 			button.never = i == 1;
 		}
 		Make("RateUs", 0, 0).AddComponent<RateUsPopUp>().popUp = rate;
+
+		// The SDK's banner across the top tenth of the screen, loading again every 20 s.
+		DBannerAd banner = Make("Banner", 0, 0).AddComponent<DBannerAd>();
+		banner.adPos = new Rect(0, 0, 1, 0.1f);
+		banner.adAlignment = AdAlignment.TopCenter;
+		banner.refreshAfterSeconds = 20f;
+		banner.autoRefresh = true;
 	}
 
 	public static void Game()
@@ -250,6 +257,9 @@ public static class Scenes
 		game.explosion = Make("Explosion", 0, 0).AddComponent<ParticleSystem>();
 		game.textureWin1 = win.AddComponent<ShowTexture>();
 		game.textureWin1.popUpWin = popUpWin;
+		Interstitial interstitial = Make("Interstitial", 0, 0).AddComponent<Interstitial>();
+		interstitial.clicker = cam.GetComponent<Raycaster2D>();
+		game.banner = interstitial;
 
 		Test test = Make("Test", 0, 0).AddComponent<Test>();
 		test.r = rotate;

@@ -115,6 +115,7 @@ public class MenuTests
 		Host host = Play.Start();
 		host.Tap(Play.Ball(true));
 		host.Execute("wait 12");
+		host.Execute("click 438 70");
 		host.Execute("tap ButtonRetry");
 		host.Execute("wait 0.6");
 		Assert.False(Game.over);

@@ -10,6 +10,15 @@ static class Play
 {
 	static readonly string prefs = Path.Combine(Path.GetTempPath(), "tests-playerprefs-" + Environment.ProcessId + ".json");
 
+	/// <summary>
+	/// The ad network's stand-in on a free loopback port, reached as the proxy.
+	/// </summary>
+	public static readonly AdNetworkServer Server = AdNetworkServer.Start(0);
+
+	static Play() { Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Server.port); }
+
+	public static int Requests(string part) { lock (Server.received) return Server.received.Count(u => u.Contains(part)); }
+
 	public static Host Start(bool keepPrefs = false, string scene = "game")
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
