@@ -31,10 +31,16 @@ public class AdTests
 		host.Execute("wait 12");
 		Assert.Contains(GUI.drawn, d => d.content.EndsWith("creative.png 60x50") && d.rect.width == 320 && d.rect.x == 80);
 		Assert.False(Play.Find<Raycaster2D>("Main Camera").enabled);
-		host.Execute("click 438 70");
-		host.Execute("wait 0.1");
-		Assert.True(Play.Find<Raycaster2D>("Main Camera").enabled);
-		Assert.DoesNotContain(GUI.drawn, d => d.content.Contains("creative"));
+		foreach (string close in new[] { "click 438 70", "key Escape" })
+		{
+			Game.instance.banner.LoadAd();
+			host.Execute("wait 0.5");
+			Assert.Contains(GUI.drawn, d => d.content.EndsWith("creative.png 60x50"));
+			host.Execute(close);
+			host.Execute("wait 0.1");
+			Assert.True(Play.Find<Raycaster2D>("Main Camera").enabled);
+			Assert.DoesNotContain(GUI.drawn, d => d.content.Contains("creative"));
+		}
 	}
 
 	[Fact]
@@ -76,7 +82,7 @@ public class AdTests
 	}
 
 	[Fact]
-	public void ClickOpensUrlAndQueuesPixelEscapeClosesInterstitial()
+	public void ClickOpensUrlAndQueuesPixel()
 	{
 		Host host = Play.Menu();
 		host.Execute("wait 0.5");
@@ -86,14 +92,6 @@ public class AdTests
 		Assert.Matches("OpenURL: http://www.adnetwork.example/landing\\?ad=\\d+", console);
 		Assert.Equal(clicks + 1, Play.Requests("//clicks."));
 		Assert.Contains("url=http%3A%2F%2Fwww.adnetwork.example%2Flanding", Play.Server.received.Last(u => u.Contains("//clicks.")));
-		host = Play.Start();
-		Game.Loose(true);
-		host.Execute("wait 0.5");
-		Assert.False(Play.Find<Raycaster2D>("Main Camera").enabled);
-		host.Execute("key Escape");
-		host.Execute("wait 0.1");
-		Assert.True(Play.Find<Raycaster2D>("Main Camera").enabled);
-		Assert.DoesNotContain(GUI.drawn, d => d.content.Contains("creative"));
 	}
 
 	[Fact]
