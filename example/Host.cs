@@ -30,7 +30,7 @@ public class Host
 		// The ad network's stand-in on this machine; every address the SDK names reaches it as the proxy.
 		int port = int.Parse(Environment.GetEnvironmentVariable("ADNETWORK_PORT") ?? "8089");
 		AdNetworkServer.Start(port);
-		if (Environment.GetEnvironmentVariable("http_proxy") == null) Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
 		Host host = new Host(args.Length > 0 ? int.Parse(args[0]) : Environment.TickCount);
 		Console.WriteLine("Commands: tap NAME, click X Y, key NAME, wait SECONDS, show, quit");
 		string line;
