@@ -3,7 +3,6 @@
 // pressed when the frame's click falls inside it.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
