@@ -75,6 +75,7 @@ public class GifImage
                         speed = 0;
                         time = 0;
                     }
+                    break;                                      // One pass a call, so frames without delay can't hold it here
                 }
             }
         }
@@ -96,6 +97,8 @@ public class GifImage
                     if (loops)
                     {
                         currentFrame = frames.Count - 1;  
+                        time += frames[currentFrame].delayTime;
+                        break;                                  // One pass a call, as above
                     }
                     else
                     {
