@@ -137,12 +137,15 @@ public class AdTests
 		host.Execute("wait 0.5");
 		Banner banner = Add(new Rect(0, 0.5f, 1f, 0.1f));
 		host.Execute("wait 0.1");
-		var answers = new Dictionary<string, string> {
-			{ "www error: 404 Not Found", null },
-			{ "Corrupted ad received", "{\"status\": \"ok\"}" },
-			{ "Incorrect ad type recieved, ad load failed", "{\"status\": \"ok\", \"ads\": [{\"type\": \"video\"}]}" },
-			{ "Received empty ad, ad load failed", "{\"status\": \"ok\", \"ads\": [{\"type\": \"image\"}]}" },
-			{ "Gif error: corrupted file", "{\"status\": \"ok\", \"ads\": [{\"type\": \"Image\", \"creative_url\": \"http://cdn.x/a.gif\", \"click_url\": \"c\"}]}" }
+		var answers = new (string Key, string Value)[] {
+			("www error: 404 Not Found", null),
+			("Corrupted ad received", "{\"status\": \"ok\"}"),
+			("Corrupted ad received", "not json"),
+			("Corrupted ad received", "{\"ads\": []}"),
+			("Corrupted ad received", "{\"status\": \"ok\", \"ads\": []}"),
+			("Incorrect ad type recieved, ad load failed", "{\"status\": \"ok\", \"ads\": [{\"type\": \"video\"}]}"),
+			("Received empty ad, ad load failed", "{\"status\": \"ok\", \"ads\": [{\"type\": \"image\"}]}"),
+			("Gif error: corrupted file", "{\"status\": \"ok\", \"ads\": [{\"type\": \"Image\", \"creative_url\": \"http://cdn.x/a.gif\", \"click_url\": \"c\"}]}")
 		};
 		foreach (var pair in answers)
 		{
@@ -162,7 +165,7 @@ public class AdTests
 		banner.LoadAd();
 		banner.adPos = new Rect(0, 0, 0.1f, 0.02f);
 		banner.LoadAd();
-		Assert.Equal(answers.Keys.Concat(new[] { "No connection available", "Ad status not ok, no publisher id", "Ad space outside the screen", "Ad space too small" }), banner.failed);
+		Assert.Equal(answers.Select(a => a.Key).Concat(new[] { "No connection available", "Ad status not ok, no publisher id", "Ad space outside the screen", "Ad space too small" }), banner.failed);
 	}
 
 	[Fact]

@@ -87,8 +87,14 @@ namespace Syvotor
 		private IEnumerator ReadJson()
 		{
 			Dictionary<string, object> jsonObj = Json.Deserialize(unfAd.jsonStr) as Dictionary<string, object>;
-			// The response must carry "status"; any value other than "ok" is treated as a failure,
-			// and "error_msg" is then expected to be present.
+			// A response that is not a JSON object or lacks "status" is corrupted; any status other
+			// than "ok" is treated as a failure, and "error_msg" is then expected to be present.
+			if (jsonObj == null || !jsonObj.ContainsKey("status"))
+			{
+				parent.AdLoadFailed("Corrupted ad received");
+				LoadFinished();
+				yield break;
+			}
 			if (!jsonObj["status"].Equals("ok"))
 			{
 				parent.AdLoadFailed("Ad status not ok, " + jsonObj["error_msg"].ToString());
@@ -104,7 +110,7 @@ namespace Syvotor
 				unfAd.jsonObj = ((List<object>)jsonObj["ads"])[0] as Dictionary<string, object>;
 				adType = unfAd.jsonObj["type"].ToString();
 			}
-			catch (KeyNotFoundException)
+			catch (System.Exception)
 			{
 				parent.AdLoadFailed("Corrupted ad received");
 				LoadFinished();
@@ -215,7 +221,7 @@ namespace Syvotor
 				if (animGifDraw.isError)
 				{
 					parent.AdLoadFailed("Gif error: corrupted file");
-					Destroy(this);
+					LoadFinished();
 					yield break;
 				}
 				result = new GifAdvertisement(unfAd.jsonStr, unfAd.click_url, unfAd.creative_url, adSize, animGifDraw.result, unfAd.pixel_imp, unfAd.pixel_click);

@@ -122,7 +122,7 @@ namespace Syvotor
 			}
 			else if (adLoader != null)
 			{
-				Destroy(adLoader);
+				Destroy(adLoader.gameObject);
 				adLoader = null;
 			}
 		}
