@@ -128,6 +128,7 @@ public class AdTests
 		Play.Server.answer = null;
 		Play.Menu(true).Execute("wait 0.6");
 		Assert.Equal(2, Play.Requests("test=3"));
+		Assert.Equal(0, PlayerPrefs.GetInt("__DsavedPixelsQty QWERUIOP"));
 	}
 
 	[Fact]
