@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.RegularExpressions;
 using Mono.Xml;
 using Syvotor;
 using UnityEngine;
@@ -33,6 +34,8 @@ public class UrlTests
 		Assert.StartsWith("size=320x50&id=pub&orientation=v&devtime=", first);
 		Assert.Contains("&age=30&ad_type=b&gender=f&firstlaunch=true&start_time=", first);
 		Assert.Contains("&md5udid=" + UrlBuildUtils.Md5Sum(SystemInfo.deviceUniqueIdentifier), first);
+		long devtime = long.Parse(Regex.Match(first, "devtime=(\\d+)").Groups[1].Value), start = long.Parse(Regex.Match(first, "start_time=(-?\\d+)").Groups[1].Value);
+		Assert.InRange(devtime - start, 0, 1000);
 		string other = builder.BuildUrl("pub", Vector2.zero, Gender.Male, -1);
 		Assert.StartsWith("id=pub&", other);
 		Assert.DoesNotContain("age=", other);

@@ -203,9 +203,8 @@ namespace Syvotor
 					constantParams += "&firstlaunch=true";
 				}
 				
-				// Uses only the millisecond part of the current time, so the value is not an
-				// absolute timestamp and may be negative.
-				constantParams += "&start_time="+(System.DateTime.Now.Millisecond - ((int)(Time.realtimeSinceStartup*1000)));
+				// The app's start: milliseconds since the Unix epoch in UTC, less the time since startup.
+				constantParams += "&start_time="+((long)(System.DateTime.UtcNow-new System.DateTime(1970,1,1,0,0,0,System.DateTimeKind.Utc)).TotalMilliseconds - ((int)(Time.realtimeSinceStartup*1000)));
 				PlayerPrefs.SetInt(PREFS_FIRST_RUN_KEY,0);
 				PlayerPrefs.Save();
 				
