@@ -143,7 +143,9 @@ namespace Syvotor
 				
 			}
 			
-			// Drops spaces between the name and the version so the name has no trailing blank.
+			// The loop stepped past the character that ended the version; back to it, then drop
+			// spaces between the name and the version so the name has no trailing blank.
+			if (found) i++;
 			for (; i >= 0 && os[i] == ' '; i--);
 			
 			result[0] = os.Substring(0,i+1)+bits;
