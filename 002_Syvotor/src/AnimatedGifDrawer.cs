@@ -82,13 +82,13 @@ public class AnimatedGifDrawer
                     // Application Extentions. Because they are useless they are ignored completely, but since they contain the information neccesary to determine looping, they are read, if only to be thrown away
                     string applicationName = string.Empty;
                     nextToRead++;                                           // Consume the block size (11) before the name
-                    for (int i = 0; i < 11; i++) applicationName += (char)bytes[nextToRead++];
+                    for (int i = 0; i < 11 && nextToRead < bytes.Length; i++) applicationName += (char)bytes[nextToRead++];
                     if (applicationName.Contains("NETSCAPE"))                // Look for looping information.
                     {
                         result.loops = true;
                     }
                     // These "blocks" contain lots of smaller blocks (such as platform specific information in Windows Media Player). Can be discarded for our purposes.
-                    while (bytes[nextToRead] != 0)
+                    while (nextToRead < bytes.Length && bytes[nextToRead] != 0)
                     {
                         nextToRead += 1 + bytes[nextToRead];
                     }
