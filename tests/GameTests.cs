@@ -88,6 +88,7 @@ public class GameTests
 		Assert.Equal(3, BallsManager.ballsSuperActive.Count);
 		GreatBall.actualMaterial = super.renderer.sharedMaterial;
 		host.Tap(super);
+		host.Tap(super);
 		Assert.Equal(20, Score.score);
 		Assert.Equal(2, BallsManager.ballsSuperActive.Count);
 		host.Execute("wait 0.6");

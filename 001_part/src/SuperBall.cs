@@ -8,7 +8,7 @@ public class SuperBall : GameClick {
 	public AudioClip clipGood, clipError;
 
 	public override void Click () {
-		if (Game.over) return;
+		if (Game.over || !BallsManager.ballsSuperActive.Contains(this)) return;
 		if (Tutorial.inTutorial) Tutorial.StartGame();
 
 		// Compared channel by channel, ignoring alpha.
