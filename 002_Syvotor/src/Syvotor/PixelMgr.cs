@@ -61,11 +61,12 @@ namespace Syvotor
 			int numPixels = PlayerPrefs.GetInt(PIXEL_QTY_PREFS_KEY, 0);
 			for (int i = 0; i < numPixels; ++i)
 			{
-				// Each saved URL key is deleted as it is read, and the count after them, so a crash
-				// before the next save never replays the same pixel twice.
+				// Each saved URL key is deleted as it is read, so a crash before the next save
+				// never replays the same pixel twice.
 				pixelsToSend.Add(PlayerPrefs.GetString(PIXEL_URL_PREFS_KEY + i));
 				PlayerPrefs.DeleteKey(PIXEL_URL_PREFS_KEY + i);
 			}
+			// The count goes too, so a crash before the next save leaves no count without URLs.
 			PlayerPrefs.DeleteKey(PIXEL_QTY_PREFS_KEY);
 
 			if (pixelsToSend.Count > 0)
