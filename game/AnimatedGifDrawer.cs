@@ -374,12 +374,12 @@ public class AnimatedGifDrawer
 
         if (interlace)
         {
-            int fcos=0, diot=0;
+            int rowSubtractor=0, interlaceStep=0;
 
             foreach (int colorNumber in indexList)
             {
                 int baseRowNum = n / width;
-                int rowNum = GetInterlaceRowNum(baseRowNum, height, ref fcos, ref diot);
+                int rowNum = GetInterlaceRowNum(baseRowNum, height, ref rowSubtractor, ref interlaceStep);
 
                 if ((!gc.transparency || colorNumber != gc.transparentColIndex) && IsValidColorIndex(colorTable, colorNumber))
                     tex.SetPixel(left + (n % width), height - rowNum + relative - 1, colorTable[colorNumber]);
@@ -410,12 +410,12 @@ public class AnimatedGifDrawer
         int relative = (int)(canvasSize.y - height - top);              // Positioning on the Y-Axis. Since all editors use (0,0) at top-left, we have to correct this bit where we can
         if (interlace)
         {
-            int fcos = 0;
-            int diot = 0;
+            int rowSubtractor = 0;
+            int interlaceStep = 0;
             foreach (int colorNumber in indexList)
             {
                 int baseRowNum = n / width;              // Finds what the row would be
-                int rowNum = GetInterlaceRowNum(baseRowNum, height, ref fcos, ref diot);       // Deals with the bizarre hack that is interlacing
+                int rowNum = GetInterlaceRowNum(baseRowNum, height, ref rowSubtractor, ref interlaceStep);       // Deals with the bizarre hack that is interlacing
 
                 // Tests to see if the color is transparent. 
                 if (colorNumber == gc.transparentColIndex)
@@ -451,12 +451,12 @@ public class AnimatedGifDrawer
 
         if (interlace)
         {
-            int fcos = 0;
-            int diot = 0;
+            int rowSubtractor = 0;
+            int interlaceStep = 0;
             foreach (int colorNumber in indexList)
             {
                 int baseRowNum = n / width;
-                int rowNum = GetInterlaceRowNum(baseRowNum, height, ref fcos, ref diot);
+                int rowNum = GetInterlaceRowNum(baseRowNum, height, ref rowSubtractor, ref interlaceStep);
 
                 if (IsValidColorIndex(colorTable, colorNumber))
                     tex.SetPixel(left + (n % width), height - rowNum + relative - 1, colorTable[colorNumber]);
