@@ -34,8 +34,8 @@ namespace Syvotor
 		{
 			UTF8Encoding ue = new UTF8Encoding();
 			byte[] bytes = ue.GetBytes(strToEncrypt);
-			MD5CryptoServiceProvider sha1 = new MD5CryptoServiceProvider();
-			byte[] hashBytes = sha1.ComputeHash(bytes);
+			MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
+			byte[] hashBytes = md5.ComputeHash(bytes);
 			
 			string hashString = string.Empty;
 			for(int i=0;i<hashBytes.Length;i++)
