@@ -233,10 +233,9 @@ namespace Syvotor
 		{
 			
 			// Banner
-			int[] iWidths = {728,320,300,216,168,120};
-			// Local names shadow the interstitial fields but hold banner sizes; widths and height
-			// lists are matched by index and kept largest first for SnapAdSize.
-			int[][] iHeights = {
+			int[] bWidths = {728,320,300,216,168,120};
+			// Widths and height lists are matched by index and kept largest first for SnapAdSize.
+			int[][] bHeights = {
 				new int[]{90},
 				new int[]{54,50,48},
 				new int[]{75,54,50,48},
@@ -245,8 +244,8 @@ namespace Syvotor
 				new int[]{30,20}
 			};
 			
-			this.bHeights = iHeights;
-			this.bWidths = iWidths;
+			this.bHeights = bHeights;
+			this.bWidths = bWidths;
 			
 			// Interstitial
 			this.iWidths = new int[]{300};
