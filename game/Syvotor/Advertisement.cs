@@ -72,7 +72,7 @@ namespace Syvotor
 		{
 			// Advances the animation by a fixed step on each call, so playback speed follows the
 			// frame rate.
-			_gifImage.Update(1f);
+			_gifImage.Update(DBaseAd.gifSpeed);
 			_tex = _gifImage.GetCurrentFrame().tex;
 		}
 	}

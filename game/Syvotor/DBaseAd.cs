@@ -8,7 +8,7 @@ namespace Syvotor
 	/// </summary>
 	public abstract class DBaseAd : MonoBehaviour
 	{
-		private const float						gifSpeed = 1f;
+		internal const float					gifSpeed = 1f;
 		public string 							publisherId = "1234";
 		
 		[HideInInspector]
