@@ -14,6 +14,8 @@ public class UrlTests
 		Assert.Equal("a9993e364706816aba3e25717850c26c9cd0d89d", UrlBuildUtils.Sha1("abc"));
 		Assert.Equal(new[] { "iPhone OS", "7.1.2" }, UrlBuildUtils.SplitOSVer("iPhone OS 7.1.2"));
 		Assert.Equal(new[] { "Mac OS X 64bit", "10.9.2" }, UrlBuildUtils.SplitOSVer("Mac OS X 10.9.2 64bit"));
+		Assert.Equal(new[] { "Mac OS X", "10.9" }, UrlBuildUtils.SplitOSVer("Mac OS X10.9"));
+		Assert.Equal(new[] { "Windows 7 Service Pack 1 64bit", "6.1.7601" }, UrlBuildUtils.SplitOSVer("Windows 7 Service Pack 1 (6.1.7601) 64bit"));
 		string model = SystemInfo.deviceModel;
 		string[] types = new string[3];
 		foreach (var (i, device) in new[] { (0, "iPhone6,2"), (1, "iPad4,1"), (2, "Nexus 5") })

@@ -143,9 +143,10 @@ namespace Syvotor
 				
 			}
 			
-			// The loop stepped past the character that ended the version; back to it, then drop
-			// spaces between the name and the version so the name has no trailing blank.
-			if (found) i++;
+			// The loop stepped past the character that ended the version; back to it when it is a
+			// letter of the name (the "X" of "Mac OS X10.9"), then drop spaces between the name and
+			// the version so the name has no trailing blank. A "(" before the version stays out.
+			if (found && char.IsLetter(os[i + 1])) i++;
 			for (; i >= 0 && os[i] == ' '; i--);
 			
 			result[0] = os.Substring(0,i+1)+bits;
